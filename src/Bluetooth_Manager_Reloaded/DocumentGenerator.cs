@@ -38,7 +38,7 @@ namespace Bluetooth_Manager_Reloaded
 
         public static void GenerateDocumentSatitic( StatisticBlock statistic , string filename)
         {
-            Image img = iTextSharp.text.Image.GetInstance(statistic.Graphic, System.Drawing.Imaging.ImageFormat.Bmp);
+            Image img = iTextSharp.text.Image.GetInstance(GetBytes(statistic.Graphic, System.Drawing.Imaging.ImageFormat.Bmp));
             statistic.Graphic.Dispose();
             img.ScalePercent( 80.0f );
             img.Alignment = Element.ALIGN_CENTER;
@@ -58,9 +58,9 @@ namespace Bluetooth_Manager_Reloaded
             blueGraphics.FillRectangle(System.Drawing.Brushes.Blue, new System.Drawing.Rectangle(0, 0, 12, 12));
             greenGraphics.FillRectangle(System.Drawing.Brushes.Green, new System.Drawing.Rectangle(0, 0, 12, 12));
 
-            iTextSharp.text.Image redImage = iTextSharp.text.Image.GetInstance(redBitmap, System.Drawing.Imaging.ImageFormat.Bmp);
-            iTextSharp.text.Image blueImage = iTextSharp.text.Image.GetInstance(blueBitmap, System.Drawing.Imaging.ImageFormat.Bmp);
-            iTextSharp.text.Image greenImage = iTextSharp.text.Image.GetInstance(greenBitmap, System.Drawing.Imaging.ImageFormat.Bmp);
+            iTextSharp.text.Image redImage = iTextSharp.text.Image.GetInstance(GetBytes(redBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
+            iTextSharp.text.Image blueImage = iTextSharp.text.Image.GetInstance(GetBytes(blueBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
+            iTextSharp.text.Image greenImage = iTextSharp.text.Image.GetInstance(GetBytes(greenBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
 
             Cell imageCell_red = new Cell(new Chunk(redImage, 0, -6));
             Cell imageCell_blue = new Cell(new Chunk(blueImage, 0, -6));
@@ -95,6 +95,13 @@ namespace Bluetooth_Manager_Reloaded
             AddTitle( statistic.LegendaTitle );
             AddTable( table );
             CloseDocument();
+        }
+
+        private static byte[] GetBytes( System.Drawing.Image image, System.Drawing.Imaging.ImageFormat format )
+        {
+            MemoryStream stream = new MemoryStream();
+            image.Save( stream, format );
+            return stream.ToArray();
         }
 
         private static void AddTable( Table table )
