@@ -32,18 +32,24 @@ namespace Bluetooth_Manager_Reloaded
         {
 
             OleDbConnection conn = new OleDbConnection( connectionstring );
-            conn.Open( );
+            try
+            {
+                conn.Open( );
                 string sql = "UPDATE devices SET device_name=?" +
                 ",last_seen=?" +
                 ",last_used=?" +
                 " WHERE device_address=?";
                 OleDbCommand cmd = new OleDbCommand( sql , conn );
                 cmd.Parameters.AddWithValue( "@device_name" , info.DeviceName ?? "" );
-                cmd.Parameters.AddWithValue( "@last_seen" , info.LastSeen.AddHours(2).ToString() );
-                cmd.Parameters.AddWithValue( "@last_used" , info.LastUsed.AddHours(2).ToString() );
+                cmd.Parameters.AddWithValue( "@last_seen" , info.LastSeen.ToLocalTime().ToString() );
+                cmd.Parameters.AddWithValue( "@last_used" , info.LastUsed.ToLocalTime().ToString() );
                 cmd.Parameters.AddWithValue( "@device_address" , info.DeviceAddress + "" );
                 cmd.ExecuteNonQuery( );
-            conn.Close( );
+            }
+            finally
+            {
+                conn.Close( );
+            }
         }
 
         //account if is inserted in database
@@ -107,8 +113,8 @@ namespace Bluetooth_Manager_Reloaded
                 cmd.Parameters.AddWithValue( "@device_address" , info.DeviceAddress + "" );
                 cmd.Parameters.AddWithValue( "@bluetooth_device_id" , info.DeviceID + "" );
                 cmd.Parameters.AddWithValue( "@device_name" , info.DeviceName ?? "" );
-                cmd.Parameters.AddWithValue( "@last_seen" , info.LastSeen.AddHours(2).ToString() );
-                cmd.Parameters.AddWithValue( "@last_used" , info.LastUsed.AddHours(2).ToString() );
+                cmd.Parameters.AddWithValue( "@last_seen" , info.LastSeen.ToLocalTime().ToString() );
+                cmd.Parameters.AddWithValue( "@last_used" , info.LastUsed.ToLocalTime().ToString() );
                 cmd.ExecuteNonQuery( );
                 //result = inserted
                 return 1;
@@ -208,7 +214,7 @@ namespace Bluetooth_Manager_Reloaded
         {
             device_id = device_id.FixSQL();
 
-            string sql = "INSERT INTO contact_list (last_contact, device_id, campaign_id) VALUES ('"+device.LastSeen.AddHours(2).ToString()+"'," + device_id+","+campaign_id.ToString()+");";
+            string sql = "INSERT INTO contact_list (last_contact, device_id, campaign_id) VALUES ('"+device.LastSeen.ToLocalTime().ToString()+"'," + device_id+","+campaign_id.ToString()+");";
             OleDbConnection conn = new OleDbConnection( connectionstring );
             conn.Open( );
             OleDbCommand cmd = new OleDbCommand( sql , conn );
@@ -603,6 +609,7 @@ namespace Bluetooth_Manager_Reloaded
             }
             catch (OleDbException)
             {
+                throw;
             }
             OleDbCommand cmd = new OleDbCommand( sql , conn );
             cmd.ExecuteNonQuery( );

@@ -61,6 +61,12 @@ namespace Bluetooth_Manager_Reloaded
             iTextSharp.text.Image redImage = iTextSharp.text.Image.GetInstance(GetBytes(redBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
             iTextSharp.text.Image blueImage = iTextSharp.text.Image.GetInstance(GetBytes(blueBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
             iTextSharp.text.Image greenImage = iTextSharp.text.Image.GetInstance(GetBytes(greenBitmap, System.Drawing.Imaging.ImageFormat.Bmp));
+            redGraphics.Dispose();
+            blueGraphics.Dispose();
+            greenGraphics.Dispose();
+            redBitmap.Dispose();
+            blueBitmap.Dispose();
+            greenBitmap.Dispose();
 
             Cell imageCell_red = new Cell(new Chunk(redImage, 0, -6));
             Cell imageCell_blue = new Cell(new Chunk(blueImage, 0, -6));
