@@ -67,7 +67,7 @@ namespace Bluetooth_Manager_Reloaded.Tests
             Assert.Equal( id , Databasemanager.get_device_id( device ) );
             Assert.Equal( 1L , Scalar( "SELECT COUNT(*) FROM devices WHERE device_address=?" , device.DeviceAddress ) );
             Assert.Equal( "New name" , Scalar( "SELECT device_name FROM devices WHERE device_id=?" , id ) );
-            Assert.Equal( device.LastSeen.ToLocalTime( ).ToString() , Scalar( "SELECT last_seen FROM devices WHERE device_id=?" , id ) );
+            Assert.Equal( device.LastSeen.ToLocalTime().ToString() , Scalar( "SELECT last_seen FROM devices WHERE device_id=?" , id ) );
         }
 
         [Fact]
