@@ -28,7 +28,7 @@ namespace Bluetooth_Manager_Reloaded
             }
         }
 
-        private static void UpdateDevice( BluetoothDeviceInfo info , int index )
+        private static void UpdateDevice( BluetoothDeviceInfo info , int deviceid )
         {
 
             OleDbConnection conn = new OleDbConnection( connectionstring );
@@ -250,13 +250,13 @@ namespace Bluetooth_Manager_Reloaded
             return result;
         }
 
-        internal static int get_device_id( BluetoothDeviceInfo i )
+        internal static int get_device_id( BluetoothDeviceInfo info )
         {
             string sqlselect = "SELECT device_id FROM devices WHERE device_address=?";
             OleDbConnection conn = new OleDbConnection(connectionstring);
             conn.Open();
             OleDbCommand cmd = new OleDbCommand(sqlselect, conn);
-            cmd.Parameters.AddWithValue("@device_address", i.DeviceAddress + "");
+            cmd.Parameters.AddWithValue("@device_address", info.DeviceAddress + "");
             OleDbDataReader reader = cmd.ExecuteReader();
             reader.Read();
 
@@ -291,9 +291,9 @@ namespace Bluetooth_Manager_Reloaded
             }
             while (read.Read( ))
             {
-                DateTime datetime;
-                if (DateTime.TryParse( read[0].ToString(), out datetime ))
-                    if (dateTime < datetime.AddMinutes( remember ))
+                DateTime last_transfer;
+                if (DateTime.TryParse( read[0].ToString(), out last_transfer ))
+                    if (dateTime < last_transfer.AddMinutes( remember ))
                     {
                         read.Close( );
                         conn.Close( );
@@ -313,9 +313,9 @@ namespace Bluetooth_Manager_Reloaded
             }
             while (read.Read( ))
             {
-                DateTime datetime;
-                if (DateTime.TryParse( read[0].ToString( ), out datetime ))
-                    if (dateTime < datetime.AddMinutes( remember ))
+                DateTime last_transfer;
+                if (DateTime.TryParse( read[0].ToString( ), out last_transfer ))
+                    if (dateTime < last_transfer.AddMinutes( remember ))
                     {
                         read.Close( );
                         conn.Close( );
@@ -358,10 +358,10 @@ namespace Bluetooth_Manager_Reloaded
             }
         }
 
-        internal static bool check_campaign( string p )
+        internal static bool check_campaign( string name )
         {
-            p = p.FixSQL();
-            string sqlselect = "SELECT * FROM campaign WHERE name='" + p + "'";
+            name = name.FixSQL();
+            string sqlselect = "SELECT * FROM campaign WHERE name='" + name + "'";
             OleDbConnection conn = new OleDbConnection( connectionstring );
             conn.Open( );
             OleDbCommand cmd = new OleDbCommand( sqlselect , conn );
@@ -392,16 +392,16 @@ namespace Bluetooth_Manager_Reloaded
             return dataTable;
         }
 
-        internal static DataTable get_campaign_info( int p )
+        internal static DataTable get_campaign_info( int camp_id )
         {
             string statement;
-            if (p == -1)
+            if (camp_id == -1)
             {
                 statement = "SELECT * FROM campaign";
             }
             else
             {
-                statement = "SELECT * FROM campaign WHERE campaign_id = " + p.ToString() + " ";
+                statement = "SELECT * FROM campaign WHERE campaign_id = " + camp_id.ToString() + " ";
             }
             OleDbConnection conn = new OleDbConnection( connectionstring );
             conn.Open( );
@@ -413,9 +413,9 @@ namespace Bluetooth_Manager_Reloaded
             return dataTable;
         }
 
-        internal static DataTable get_resource_info( int p )
+        internal static DataTable get_resource_info( int camp_id )
         {
-            string statement = "SELECT * FROM resources WHERE campaign_id = " + p.ToString() ;
+            string statement = "SELECT * FROM resources WHERE campaign_id = " + camp_id.ToString() ;
             
             OleDbConnection conn = new OleDbConnection( connectionstring );
             conn.Open( );
@@ -501,9 +501,9 @@ namespace Bluetooth_Manager_Reloaded
         internal static void delete_campaign( int camp_id )
         {
             OleDbConnection conn = new OleDbConnection( connectionstring );
-            string sqlselect = "DELETE FROM campaign WHERE campaign_id=" + camp_id.ToString();
+            string sql = "DELETE FROM campaign WHERE campaign_id=" + camp_id.ToString();
             conn.Open( );
-            OleDbCommand cmd = new OleDbCommand( sqlselect , conn );
+            OleDbCommand cmd = new OleDbCommand( sql , conn );
             cmd.ExecuteNonQuery( );
             cmd.CommandText = "DELETE FROM resources WHERE campaign_id =" + camp_id.ToString();
             cmd.ExecuteNonQuery( );
@@ -558,18 +558,18 @@ namespace Bluetooth_Manager_Reloaded
             return result;
         }
 
-        internal static void add_campaign_options( int campaignID, bool p_5, decimal p_6, decimal p_7, bool p_8, decimal p_9, string lottary_file, decimal p_11, bool p_12, decimal p_13 )
+        internal static void add_campaign_options( int campaignID, bool checkBox1, decimal numud_maxdevice, decimal numud_discovering, bool checkBox2, decimal numericUpDown4, string lottary_file, decimal numericUpDown1, bool checkBox3, decimal numud_remember )
         {
             string statement = "UPDATE campaign SET "+
-                "checkBox1 ="+p_5.ToString()+","+
-                "numud_maxdevice="+p_6.ToString()+","+
-                "numud_discovering="+p_7.ToString()+","+
-                "checkBox2="+p_8.ToString()+","+
-                "numericUpDown4="+p_9.ToString()+","+
+                "checkBox1 ="+checkBox1.ToString()+","+
+                "numud_maxdevice="+numud_maxdevice.ToString()+","+
+                "numud_discovering="+numud_discovering.ToString()+","+
+                "checkBox2="+checkBox2.ToString()+","+
+                "numericUpDown4="+numericUpDown4.ToString()+","+
                 "lottary_file='"+lottary_file.FixSQL()+"',"+
-                "numericUpDown1="+p_11.ToString()+","+
-                "checkBox3="+p_12.ToString()+","+
-                "numud_remember="+p_13.ToString() +
+                "numericUpDown1="+numericUpDown1.ToString()+","+
+                "checkBox3="+checkBox3.ToString()+","+
+                "numud_remember="+numud_remember.ToString() +
                 " WHERE campaign_id =" + campaignID;
             OleDbConnection conn = new OleDbConnection(connectionstring);
             conn.Open();
