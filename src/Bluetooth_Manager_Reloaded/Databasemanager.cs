@@ -18,7 +18,7 @@ namespace Bluetooth_Manager_Reloaded
             int deviceid = IsInserted( info );
             if (deviceid <= -1)
             {
-                int res = Insertdevice( info );
+                Insertdevice( info );
                 return;
             }
             else
@@ -68,7 +68,7 @@ namespace Bluetooth_Manager_Reloaded
                     return -1;
 
                 reader.Read( );
-                return (int)reader[("device_id")];
+                return (int)reader["device_id"];
             }
             catch
             {
@@ -447,7 +447,6 @@ namespace Bluetooth_Manager_Reloaded
                 ",'"+ resource.FilePath.FixSQL()+ 
                 "','"+resource.ClassOfDevice.FixSQL()+"');";
                 OleDbCommand cmd = new OleDbCommand(sql, conn);
-                cmd.CommandText = sql;
                 cmd.Parameters.AddWithValue("@resource_name", resource.FileName ?? "");
                 cmd.ExecuteNonQuery();
             }
