@@ -72,25 +72,25 @@ namespace Bluetooth_Manager_Reloaded
             Cell imageCell_blue = new Cell(new Chunk(blueImage, 0, -6));
             Cell imageCell_green = new Cell(new Chunk(greenImage, 0, -6));
 
-            Cell text1 = new Cell(new Phrase(statistic.ValueText));
-            Cell text3 = new Cell(new Phrase("%"));
+            Cell valueHeader = new Cell(new Phrase(statistic.ValueText));
+            Cell percentHeader = new Cell(new Phrase("%"));
 
-            table.AddCell(text1, 0, 2);
-            table.AddCell(text3, 0, 3);
+            table.AddCell(valueHeader, 0, 2);
+            table.AddCell(percentHeader, 0, 3);
 
             table.AddCell(imageCell_red);
-            table.AddCell(new Phrase(statistic.SuccessfullText.ToString(), font_cell));
+            table.AddCell(new Phrase(statistic.SuccessfullText, font_cell));
             table.AddCell(new Phrase(statistic.Successfull.ToString(), font_cell));
             table.AddCell(new Phrase(statistic.SuccessfullPerc.ToString(), font_cell));
             
 
             table.AddCell(imageCell_blue);
-            table.AddCell(new Phrase(statistic.FailedAndRefusedText.ToString(), font_cell));
+            table.AddCell(new Phrase(statistic.FailedAndRefusedText, font_cell));
             table.AddCell(new Phrase(statistic.Failed.ToString(), font_cell));
             table.AddCell(new Phrase(statistic.FailedPerc.ToString(), font_cell));
 
             table.AddCell(imageCell_green);
-            table.AddCell(new Phrase(statistic.TotalText.ToString(), font_cell));
+            table.AddCell(new Phrase(statistic.TotalText, font_cell));
             table.AddCell(new Phrase(statistic.Total.ToString(), font_cell));
             table.AddCell(new Phrase("100%", font_cell));
             
